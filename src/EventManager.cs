@@ -89,9 +89,9 @@ public class EventManager : MonoBehaviour
             return;
         }
         var list = registedEvents[code];
-        // With one subscriber left, the whole entry is removed so the code no longer appears in
-        // the dictionary.
-        if (list.Count == 1)
+        // When the one subscriber left is this component, the whole entry is removed so the code no
+        // longer appears in the dictionary.
+        if (list.Count == 1 && list[0] == mono)
         {
             registedEvents.Remove(code);
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 public static class ThisProjectExtension
 {
@@ -17,6 +18,22 @@ public static class ThisProjectExtension
             }
         }
         return found;
+    }
+
+    /// <summary>
+    /// Calls SetActive only when the state would change.
+    /// </summary>
+    public static void SetActive_Check(this GameObject gameObject, bool value)
+    {
+        if (gameObject.activeSelf != value)
+        {
+            gameObject.SetActive(value);
+        }
+    }
+
+    public static bool IsNullOrEmpty(this string value)
+    {
+        return string.IsNullOrEmpty(value);
     }
 
 }

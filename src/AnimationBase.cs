@@ -927,9 +927,9 @@ public class AnimationBase : Singleton<AnimationBase>
             }
             tmpstring = tmpstring + content[a];
             if (colorSwitch == false)
-                text.text = tmpstring + "<color=#ffffff00>" + content.Replace(tmpstring, "") + "</color>";//字全部出完(出到最後)
+                text.text = tmpstring + "<color=#ffffff00>" + content.Substring(a + 1) + "</color>";//字全部出完(出到最後)
             else
-                text.text = tmpstring + victim + "<color=#ffffff00>" + content.Replace(tmpstring, "") + "</color>";//字全部出完(但出到一半，有色塊字，記得把 像素為0的字補起來，否則後續即時Text.text修改，會把之前的有色字叫出來)
+                text.text = tmpstring + victim + "<color=#ffffff00>" + content.Substring(a + 1) + "</color>";//字全部出完(但出到一半，有色塊字，記得把 像素為0的字補起來，否則後續即時Text.text修改，會把之前的有色字叫出來)
             a++;
             // typespeed is characters per second. For example, 20 gives 0.05 s per character.
             yield return new WaitForSeconds(1.0f / typespeed);//根據每秒出字幾個，去分pass過幾秒

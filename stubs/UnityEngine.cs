@@ -615,10 +615,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Empties the scene: every object is destroyed and no routine is left.
+        /// Empties the scene: every object is destroyed, no routine is left and time starts again.
         /// </summary>
         public static void Clear()
         {
+            Time.time = 0;
             foreach (var gameObject in objects.ToArray())
             {
                 Object.Destroy(gameObject);

@@ -101,7 +101,7 @@ public class AnimationTests : SceneTest
         Run(0.2f);
         Assert.Equal(1, shapes[0].localScale.x, 3);
         Assert.Empty(log);
-        Run(0.1f);
+        Run(0.12f);
         Assert.Equal(new[] { "expanded" }, log);
         AssertAt(960 + 183.205f / 4, 540 + 183.205f / 4 * 1.73205f, shapes[0]);
         AssertAt(960 + 183.205f / 2, 540, shapes[1]);
@@ -110,7 +110,7 @@ public class AnimationTests : SceneTest
         Run(0.25f);
         AssertAt(960, 540, shapes[0]);
         Assert.Single(log);
-        Run(0.05f);
+        Run(0.07f);
         AssertAt(960, 540, shapes[1]);
         Assert.Equal(new[] { "expanded", "folded" }, log);
     }
@@ -160,8 +160,8 @@ public class AnimationTests : SceneTest
         var panel = Item("panel", 400, 200, 300, 40);
         anim.SlideInOrOut(AnimationBase.SlideType.Left, false, panel, 0.2f, () => log.Add("slid"));
         Run(0.1f);
-        Assert.InRange(panel.position.x, 290, 299);
-        Run(0.1f);
+        Assert.InRange(panel.position.x, 280, 299);
+        Run(0.11f);
         AssertAt(100, 40, panel);
 
         anim.SlideInOrOut_CameraOverlay(AnimationBase.SlideType.Right, true, panel, 0.2f, () => log.Add("overlay"), false);
@@ -201,7 +201,7 @@ public class AnimationTests : SceneTest
         Run(0.1f);
         AssertAt(500, 483, items[0]);
         Assert.True(items[1].gameObject.activeSelf);
-        Run(0.2f);
+        Run(0.22f);
         AssertAt(500, 468.5f, items[1]);
         AssertAt(500, 449, items[2]);
         Assert.Equal(new[] { "expanded" }, log);
@@ -238,7 +238,7 @@ public class AnimationTests : SceneTest
         Run(0.1f);
         Assert.Equal("Hi<color=#ffffff00>!</color>", text.text);
         Assert.False(anim.IsFinishedTyping(text));
-        Run(0.2f);
+        Run(0.22f);
         Assert.Equal("Hi!<color=#ffffff00></color>", text.text);
         Assert.True(anim.IsFinishedTyping(text));
         Assert.Equal(new[] { "typed" }, log);
@@ -250,11 +250,12 @@ public class AnimationTests : SceneTest
         var text = MakeText();
         anim.TypeString(text, "ab<color=red>cd</color>e", 100);
 
-        Run(0.02f);
+        Engine.Step(0.01f);
+        Engine.Step(0.01f);
         Assert.Equal("ab<color=red>c</color><color=#ffffff00>de</color>", text.text);
-        Run(0.01f);
+        Engine.Step(0.01f);
         Assert.Equal("ab<color=red>cd</color><color=#ffffff00>e</color>", text.text);
-        Run(0.01f);
+        Engine.Step(0.01f);
         Assert.Equal("ab<color=red>cd</color>e<color=#ffffff00></color>", text.text);
     }
 

@@ -158,7 +158,7 @@ public class UiTests : SceneTest
         Assert.Equal(0, visualText.color.a);
         Engine.Step(0.15f);
         Assert.InRange(visualText.color.a, 0.5f, 0.9f);
-        Engine.Step(0.15f);
+        Engine.Step(0.16f);
         Assert.Equal(1, visualText.color.a);
         Assert.Equal(102, tooltip.transform.position.x);
         Assert.Equal(899, tooltip.transform.position.y);

@@ -519,7 +519,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
     }
 
     public static class Screen
@@ -583,7 +582,6 @@ namespace UnityEngine
         public static void Step(float deltaTime)
         {
             frame++;
-            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Input.NextFrame();
             foreach (var behaviour in behaviours.ToArray())

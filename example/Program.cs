@@ -42,7 +42,7 @@ public static class Program
 
         var tooltip = Item("Tooltip", 0, 0, 0, 0);
         var tip = Item("Tip", 300, 60, 0, 0, tooltip);
-        var tipText = tip.gameObject.AddComponent<Text>();
+        tip.gameObject.AddComponent<Text>();
         var visualText = Item("VisualText", 300, 60, 0, 0, tip).gameObject.AddComponent<Text>();
         tooltip.gameObject.AddComponent<TooltipAppearance>();
         var sword = Item("Sword", 100, 100, 300, 800).gameObject.AddComponent<ToolTipSetting>();

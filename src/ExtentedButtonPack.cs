@@ -65,7 +65,7 @@ public class ExtentedButtonPack : MonoBehaviour
             buttons[i].GetComponentInChildren<Text>().text = btnText[i];
         }
         // Set last, and Update reads it while active, so a menu shown for a hovered item hides
-        // itself once that item leaves the hierarchy.
+        // itself once that item leaves the hierarchy or is destroyed.
         hoveredGameObject = hoveredTrans.gameObject;
     }
 
@@ -82,7 +82,7 @@ public class ExtentedButtonPack : MonoBehaviour
     {
         if (isActive)
         {
-            if (!hoveredGameObject.activeInHierarchy)
+            if (hoveredGameObject == null || !hoveredGameObject.activeInHierarchy)
             {
                 Hide();
             }

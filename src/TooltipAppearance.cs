@@ -4,7 +4,7 @@ using DG.Tweening;
 
 /// <summary>
 /// A single shared tooltip; any hovered element shows its text here, and a mouse press or the
-/// hovered object leaving the hierarchy hides it.
+/// hovered object leaving the hierarchy or being destroyed hides it.
 /// </summary>
 public class TooltipAppearance : MonoBehaviour
 {
@@ -50,7 +50,7 @@ public class TooltipAppearance : MonoBehaviour
     {
         if (isActive)
         {
-            if (!hoveredGameObject.activeInHierarchy)
+            if (hoveredGameObject == null || !hoveredGameObject.activeInHierarchy)
             {
                 Hide();
             }

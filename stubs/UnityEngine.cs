@@ -67,6 +67,13 @@ namespace UnityEngine
     }
 #pragma warning restore CS0660, CS0661
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
+    }
+
     public sealed class GameObject : Object
     {
         private readonly List<Component> components = new List<Component>();
@@ -98,9 +105,19 @@ namespace UnityEngine
             get { return active; }
         }
 
+        /// <summary>
+        /// Throws once the object is destroyed, as the engine does for a destroyed object's state.
+        /// </summary>
         public bool activeInHierarchy
         {
-            get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+            get
+            {
+                if (destroyed)
+                {
+                    throw new MissingReferenceException("The object '" + name + "' has been destroyed.");
+                }
+                return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+            }
         }
 
         public void SetActive(bool value)

@@ -107,12 +107,19 @@ public class UiTests : SceneTest
     }
 
     [Fact]
-    public void HoveredItemGoingInactiveHidesThePack()
+    public void HoveredItemGoingInactiveOrDestroyedHidesThePack()
     {
         var pack = MakePack();
         Show(pack, "a");
 
         item.SetActive(false);
+        Engine.Step(0.02f);
+
+        Assert.False(Buttons(pack).gameObject.activeSelf);
+
+        item.SetActive(true);
+        Show(pack, "a");
+        UnityEngine.Object.Destroy(item);
         Engine.Step(0.02f);
 
         Assert.False(Buttons(pack).gameObject.activeSelf);
@@ -206,7 +213,7 @@ public class UiTests : SceneTest
     }
 
     [Fact]
-    public void PressOrHoveredItemGoingInactiveHidesTheTip()
+    public void PressOrHoveredItemGoingInactiveOrDestroyedHidesTheTip()
     {
         MakeTooltip("Sword");
         Enter(100, 100);
@@ -215,6 +222,12 @@ public class UiTests : SceneTest
 
         Enter(100, 100);
         item.SetActive(false);
+        Engine.Step(0.02f);
+        Assert.False(TipShown);
+
+        item.SetActive(true);
+        Enter(100, 100);
+        UnityEngine.Object.Destroy(item);
         Engine.Step(0.02f);
         Assert.False(TipShown);
     }

@@ -875,11 +875,10 @@ public class AnimationBase : Singleton<AnimationBase>
                 if (content[i] == '<')
                 {
                     string html = "";
-                    int locate = i;
-                    htmlCounter.Add(locate);
+                    htmlCounter.Add(i);
                     // j stays fixed because each Remove shifts the next character into position j.
                     // An unclosed '<' removes the rest of the string.
-                    for (int j = locate; j < content.Length;)
+                    for (int j = i; j < content.Length;)
                     {
                         char c2 = content[j];
                         html = html + c2;
